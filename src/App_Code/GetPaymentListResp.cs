@@ -1,0 +1,5 @@
+public struct GetPaymentListResponse
+{
+    public WsError Error;
+    public Department[] Department;
+}

@@ -1,0 +1,7 @@
+using System.Data;
+
+public struct AllResResp
+{
+    public WsError Error;
+    public DataSet ResList;
+}

@@ -1,0 +1,9 @@
+/*Request ve Response için kullanılan SetWakeUp veri yapıları
+ */
+
+public struct WakeUpResp
+{
+    public int HotelId;
+    public StateType State;
+    public WsError Error;
+}
