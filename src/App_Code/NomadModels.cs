@@ -2,7 +2,7 @@
  */
 public enum GenderType { E, K};
 public enum StateType { OK, NOK, WAITING}
-public enum InterfaceType {Paytv, Santral, Other, Wifi, Wifi2};
+public enum InterfaceType {PayTV, Santral, Other, Wifi, Wifi2};
 
 public struct wsDate
 {
