@@ -1,5 +1,5 @@
 # What ZentatorWs needs to run here, started and stopped for start.sh and test.sh (sourced by both):
-# PostgreSQL with the catalogs, the SQL Server stand-in (stubs/), fastcgi-mono-server4 and nginx.
+# PostgreSQL with the catalogs, the SQL Server and bank stand-ins (stubs/), fastcgi-mono-server4 and nginx.
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 WORK=$ROOT/.run
 PIDS=()
@@ -7,7 +7,8 @@ export PGPASSWORD=zentator
 
 build() {
   mkdir -p "$WORK"
-  dotnet build "$ROOT/stubs/SqlServerStandIn" -o "$WORK/standin" -v q -nologo || return 1
+  dotnet build "$ROOT/stubs/SqlServerStandIn" -o "$WORK/standin" -v q -nologo &&
+    dotnet build "$ROOT/stubs/BankStandIn" -o "$WORK/bank" -v q -nologo
 }
 
 start_postgres() {
@@ -41,6 +42,9 @@ start_services() {
   dotnet "$WORK/standin/SqlServerStandIn.dll" >"$WORK/standin.log" 2>&1 &
   PIDS+=($!)
   wait_for "the SQL Server stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/1433" || return 1
+  dotnet "$WORK/bank/BankStandIn.dll" >"$WORK/bank.log" 2>&1 &
+  PIDS+=($!)
+  wait_for "the bank stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/8099" || return 1
   cat >"$WORK/nginx.conf" <<CONF
 user root;
 daemon off;

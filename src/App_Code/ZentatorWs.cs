@@ -554,7 +554,7 @@ public class ZentatorWs : System.Web.Services.WebService
             fiyat.IsSingleMoney = false;
             fiyat.Child1Price = cck;
             fiyat.IsChild1Money = false;
-            fiyat.Child1Price = cck2;
+            fiyat.Child2Price = cck2;
             fiyat.IsChild2Money = false;
             fiyat.ExtraBedPrice = ek;
             fiyat.IsExtraBedMoney = false;
@@ -1307,6 +1307,7 @@ public class ZentatorWs : System.Web.Services.WebService
         SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
         DataSet inHouseList = new DataSet();
         da.Fill(inHouseList);
+        resp.InHouseList = inHouseList;
         if (inHouseList.Tables[0].Rows.Count == 0)
         {
             Err.ErrorCode = "99";

@@ -136,25 +136,26 @@ sealed class StatementRunner
         }
     }
 
-    /// <summary>T-SQL into PostgreSQL's SQL; order lists the @Pn used, as $1, $2, ... stand for them.</summary>
+    /// <summary>T-SQL into PostgreSQL's SQL; order lists the @Pn that $1, $2, ... stand for.</summary>
     public static string Rewrite(string sql, out List<int> order)
     {
         sql = Regex.Replace(sql, @"\[(\w+)\]", m => "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
         sql = Regex.Replace(sql, @"WITH\s*\(\s*(READPAST|NOLOCK)\s*\)", "", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"CONVERT\(\s*NVARCHAR\(\d+\)\s*,\s*(.+?)\s*,\s*108\s*\)", "to_char($1, 'HH24:MI:SS')", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bNVARCHAR\b", "VARCHAR", RegexOptions.IgnoreCase);
+        sql = Regex.Replace(sql, @"\bAS\s+([A-Z]\w*[a-z]\w*)\b", "AS \"$1\"");
         foreach (var top in SelectTop.Matches(sql).Reverse())
         {
             var start = top.Index + top.Length;
             var end = EndOfSelect(sql, start);
             sql = sql[..top.Index] + "SELECT " + sql[start..end] + " LIMIT " + top.Groups[1].Value + sql[end..];
         }
+        // Each use of a parameter gets a number of its own, so that PostgreSQL takes its type from that place.
         var used = new List<int>();
         sql = Regex.Replace(sql, @"@P(\d+)\b", m =>
         {
-            var number = int.Parse(m.Groups[1].Value);
-            if (!used.Contains(number)) used.Add(number);
-            return "$" + (used.IndexOf(number) + 1);
+            used.Add(int.Parse(m.Groups[1].Value));
+            return "$" + used.Count;
         });
         order = used;
         return sql;
