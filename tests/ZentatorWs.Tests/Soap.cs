@@ -7,6 +7,7 @@ using System.Xml.Linq;
 public static class Soap
 {
     public const string Url = "http://127.0.0.1:8080/ZentatorWs.asmx";
+    public const string User = "WS", Password = "1234";
     public static readonly XNamespace Ns = "http://www.velmeria.example/ZentatorWs/";
     static readonly XNamespace Envelope = "http://schemas.xmlsoap.org/soap/envelope/";
     static readonly HttpClient Http = new() { Timeout = TimeSpan.FromMinutes(3) };
@@ -33,9 +34,20 @@ public static class Soap
 
     /// <summary>The text at a path of child names such as "Error/ErrorCode", or null.</summary>
     public static string Get(this XElement element, string path) =>
-        path.Split('/').Aggregate(element, (e, name) => e?.Element(Ns + name))?.Value;
+        path.Split('/').Aggregate(element, (e, name) => e?.Elements().FirstOrDefault(c => c.Name.LocalName == name))?.Value;
 
-    /// <summary>The rows of a DataSet in a result, by table element name.</summary>
+    /// <summary>The elements of a list in a result, such as "RoomTypes".</summary>
+    public static List<XElement> Items(this XElement element, string list) =>
+        element.Element(Ns + list)?.Elements().ToList() ?? new List<XElement>();
+
+    /// <summary>A wsDate element of a result as a date.</summary>
+    public static DateOnly DateOf(this XElement element, string name) =>
+        new(int.Parse(element.Get(name + "/Year")), int.Parse(element.Get(name + "/Month")), int.Parse(element.Get(name + "/Day")));
+
+    /// <summary>A wsDate parameter.</summary>
+    public static object WsDate(int year, int month, int day) => new { Day = day, Month = month, Year = year };
+
+    /// <summary>The rows of a DataSet in a result.</summary>
     public static List<XElement> Rows(this XElement element) =>
         element.Descendants().Where(e => e.Name.LocalName == "Table").ToList();
 }
