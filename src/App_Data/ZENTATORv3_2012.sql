@@ -69,7 +69,7 @@ CREATE VIEW qfo4_rezkisi AS
     FROM rezkisi rk JOIN res r ON r.kno = rk.kno LEFT JOIN misafir m ON m.mid = rk.mid;
 CREATE VIEW qfo4_rezmisafir AS
     SELECT r.kno, r.rezno, r.durum, r.odano, r.odatipi, r.pan, r.citarihi, r.couttarihi, r.kisi, r.cocuk, r.odafiyati,
-        r.dovizkodu, a.kodu AS acenta, rk.mid, rk.sira, isnull(m.ad, rk.ad) AS ad, isnull(m.soyad, rk.soyad) AS soyad, m.uyruk
+        r.dovizkodu, r.onodeme, a.kodu AS acenta, rk.mid, rk.sira, isnull(m.ad, rk.ad) AS ad, isnull(m.soyad, rk.soyad) AS soyad, m.uyruk
     FROM res r LEFT JOIN acenta a ON a.acentaid = r.acentaid LEFT JOIN rezkisi rk ON rk.kno = r.kno LEFT JOIN misafir m ON m.mid = rk.mid;
 CREATE VIEW qfo4_folyoisl AS
     SELECT f.*, d.adi AS islemturuadi, f.borc AS tutar FROM folyoisl f LEFT JOIN depart d ON d.kodu = f.dept;
@@ -137,7 +137,7 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 -- Sample data: one small hotel.
-INSERT INTO "user" VALUES (1, 'WS', 'Web Servis', '1234'), (2, 'CRMWS', 'CRM Servis', '1234'),
+INSERT INTO "user" VALUES (1, 'WS', 'Web Servis', '1234'), (2, 'CRMWS', 'CRM Servis', 'crm123'),
     (3, 'AYSE', 'Ayşe Yılmaz', 'ayse'), (4, 'MEHMET', 'Mehmet Kaya', 'mehmet');
 INSERT INTO config VALUES
     ('HOTEL', 'Online Banka Odeme', 'Banka URL', 'http://127.0.0.1:8099/cc5ApiServer'),
