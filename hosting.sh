@@ -12,7 +12,7 @@ build() {
 }
 
 start_postgres() {
-  pg_ctlcluster 15 main start 2>/dev/null
+  pg_ctlcluster 15 main start >/dev/null 2>&1
   su postgres -c "psql -Atc \"SELECT 1 FROM pg_roles WHERE rolname='zentator'\"" | grep -q 1 ||
     su postgres -c "psql -qc \"CREATE ROLE zentator LOGIN SUPERUSER PASSWORD 'zentator'\""
 }

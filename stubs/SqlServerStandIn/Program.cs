@@ -87,11 +87,11 @@ sealed class TdsConnection
         var header = new byte[16];
         while (true)
         {
-            ReadExactly(header);
+            stream.ReadExactly(header);
             var flags = header[1];
             var sid = BitConverter.ToUInt16(header, 2);
             var payload = new byte[BitConverter.ToUInt32(header, 4) - 16];
-            ReadExactly(payload);
+            stream.ReadExactly(payload);
             if ((flags & 0x01) != 0) sessions[sid] = new MarsSession();
             if ((flags & 0x04) != 0) sessions.Remove(sid);
             if ((flags & 0x08) == 0 || !sessions.TryGetValue(sid, out var session)) continue;
@@ -168,10 +168,10 @@ sealed class TdsConnection
         var header = new byte[8];
         while (true)
         {
-            ReadExactly(header);
+            stream.ReadExactly(header);
             type = header[0];
             var data = new byte[(header[2] << 8 | header[3]) - 8];
-            ReadExactly(data);
+            stream.ReadExactly(data);
             message.Write(data);
             if ((header[1] & 0x01) != 0) return message.ToArray();
         }
@@ -200,10 +200,5 @@ sealed class TdsConnection
             offset += length;
             yield return packet;
         } while (offset < message.Length);
-    }
-
-    void ReadExactly(byte[] buffer)
-    {
-        stream.ReadExactly(buffer);
     }
 }
