@@ -6,7 +6,6 @@ PIDS=()
 export PGPASSWORD=zentator
 
 build() {
-  mkdir -p "$WORK"
   dotnet build "$ROOT/stubs/SqlServerStandIn" -o "$WORK/standin" -v q -nologo &&
     dotnet build "$ROOT/stubs/BankStandIn" -o "$WORK/bank" -v q -nologo
 }
@@ -37,14 +36,15 @@ wait_for() { # $1 = what, then the command that succeeds once it is up
   return 1
 }
 
+start_stand_in() { # $1 = its folder in $WORK, $2 = its program, $3 = its port
+  dotnet "$WORK/$1/$2.dll" >"$WORK/$1.log" 2>&1 &
+  PIDS+=($!)
+  wait_for "$2" bash -c "exec 3<>/dev/tcp/127.0.0.1/$3"
+}
+
 start_services() {
   mkdir -p "$WORK"
-  dotnet "$WORK/standin/SqlServerStandIn.dll" >"$WORK/standin.log" 2>&1 &
-  PIDS+=($!)
-  wait_for "the SQL Server stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/1433" || return 1
-  dotnet "$WORK/bank/BankStandIn.dll" >"$WORK/bank.log" 2>&1 &
-  PIDS+=($!)
-  wait_for "the bank stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/8099" || return 1
+  start_stand_in standin SqlServerStandIn 1433 && start_stand_in bank BankStandIn 8099 || return 1
   cat >"$WORK/nginx.conf" <<CONF
 user root;
 daemon off;

@@ -5,11 +5,10 @@ using System.Net;
 using System.Text;
 using System.Xml.Linq;
 
-var port = Environment.GetEnvironmentVariable("BANK_STANDIN_PORT") ?? "8099";
 var listener = new HttpListener();
-listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+listener.Prefixes.Add("http://127.0.0.1:8099/");
 listener.Start();
-Console.WriteLine("Bank stand-in listening on http://127.0.0.1:" + port + "/cc5ApiServer");
+Console.WriteLine("Bank stand-in listening on http://127.0.0.1:8099/cc5ApiServer");
 var approveNext = false;
 while (true)
 {

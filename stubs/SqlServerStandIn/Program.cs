@@ -5,11 +5,10 @@ using System.Net.Sockets;
 using System.Text;
 using Npgsql;
 
-var port = int.Parse(Environment.GetEnvironmentVariable("STANDIN_PORT") ?? "1433");
-var postgres = Environment.GetEnvironmentVariable("STANDIN_POSTGRES") ?? "Host=127.0.0.1;Username=zentator;Password=zentator";
-var listener = new TcpListener(IPAddress.Loopback, port);
+const string postgres = "Host=127.0.0.1;Username=zentator;Password=zentator";
+var listener = new TcpListener(IPAddress.Loopback, 1433);
 listener.Start();
-Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:" + port);
+Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:1433");
 while (true)
 {
     var client = await listener.AcceptTcpClientAsync();

@@ -137,7 +137,7 @@ sealed class StatementRunner
     }
 
     /// <summary>T-SQL into PostgreSQL's SQL; order lists the @Pn that $1, $2, ... stand for.</summary>
-    public static string Rewrite(string sql, out List<int> order)
+    static string Rewrite(string sql, out List<int> order)
     {
         sql = Regex.Replace(sql, @"\[(\w+)\]", m => "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
         sql = Regex.Replace(sql, @"WITH\s*\(\s*(READPAST|NOLOCK)\s*\)", "", RegexOptions.IgnoreCase);

@@ -16,11 +16,7 @@ sealed class TdsWriter
 
     public byte[] ToArray() => buffer.ToArray();
 
-    void BVarChar(string text)
-    {
-        writer.Write((byte)text.Length);
-        writer.Write(Encoding.Unicode.GetBytes(text));
-    }
+    void BVarChar(string text) => writer.Write(BVarCharBytes(text));
 
     void EnvChange(byte type, byte[] newValue, byte[] oldValue)
     {
@@ -94,8 +90,7 @@ sealed class TdsWriter
             switch (tds)
             {
                 case 0x26: writer.Write((byte)4); break;
-                case 0x6D: writer.Write((byte)8); break;
-                case 0x6F: writer.Write((byte)8); break;
+                case 0x6D or 0x6F: writer.Write((byte)8); break;
                 case 0x68: writer.Write((byte)1); break;
                 default: writer.Write((ushort)0xFFFF); writer.Write(Collation); break;
             }

@@ -3,8 +3,6 @@ using static Soap;
 
 public class InterfaceTests
 {
-    static XElement Call(string method, object parameters) => Soap.Call(method, parameters);
-
     static List<string> InHouse(string interfaceType) =>
         Call("GetInHouseList", new { HotelId = 0, UserName = User, UserPassword = Password, Interface = interfaceType }).Items("InHouseList").Select(g => g.Get("ResKno")).ToList();
 
