@@ -6,6 +6,7 @@ using System.Web.Services;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Net;
 using System.Xml.Linq;
 
@@ -336,6 +337,24 @@ public class ZentatorWs : System.Web.Services.WebService
             cmd.Parameters.AddWithValue("@P" + i.ToString(), Values[i] ?? "");
         }
         return cmd;
+    }
+
+    // Dışarıdan gelen "KOLON='değer' AND KOLON2=5" koşulunu (Joiners "AND|OR") ya da "KOLON='değer',KOLON2=5"
+    // atamasını (Joiners ",") değerleri @P0, @P1... olan SQL'e çevirir; değerler Values listesine eklenir.
+    public string ParamCondition(string Cond, string Joiners, List<object> Values)
+    {
+        Regex Parca = new Regex(@"\G\s*(\w+)\s*(=|<>|!=|<=|>=|<|>|LIKE\s)\s*(?:'((?:[^']|'')*)'|(-?[\d.]+))\s*(" + Joiners + "|$)", RegexOptions.IgnoreCase);
+        string Sql = "";
+        for (int pos = 0; pos < Cond.Length; )
+        {
+            Match m = Parca.Match(Cond, pos);
+            if (!m.Success)
+                throw new Exception("Geçersiz koşul: " + Cond);
+            Sql = Sql + m.Groups[1].Value + " " + m.Groups[2].Value.Trim() + " @P" + Values.Count.ToString() + " " + m.Groups[5].Value + " ";
+            Values.Add(m.Groups[3].Success ? m.Groups[3].Value.Replace("''", "'") : m.Groups[4].Value);
+            pos += m.Length;
+        }
+        return Sql;
     }
 
 
@@ -851,6 +870,8 @@ public class ZentatorWs : System.Web.Services.WebService
                     ErrorMessage = "Gönderilen RezKno Konaklayanlar Listesinde Değildir! ResKno :" + ResKno.ToString()
             }; //Hata Kodu geri döndürülür.
             resp.State = StateType.NOK;
+            dr.Close();
+            conn.Close();
             return resp;
         }
 
@@ -930,6 +951,11 @@ public class ZentatorWs : System.Web.Services.WebService
     public string GetInternalNumber(int HotelId, string UserName, string UserPassword, string PhoneNumber)
     {
         DBOpenByHotelId(HotelId);
+        if (!UserControl(UserName, UserPassword))
+        {
+            conn.Close();
+            return "* Kullanıcı Adı ya da Şifre geçersiz!";
+        }
         if (PhoneNumber.Substring(0, 2) == "90")//90 ile başlıyorsa 90 çıkart
         {
             PhoneNumber = PhoneNumber.Substring(2);
@@ -2353,12 +2379,13 @@ public class ZentatorWs : System.Web.Services.WebService
             return resp;
         }
         DataSet Rezervasyonlar = new DataSet();
+        List<object> Degerler = new List<object>();
         string sorgu = "SELECT * FROM QFO4_REZMISAFIR ";
         if (WhereCond.ToString() != "")
         {
-            sorgu = sorgu + " WHERE " + WhereCond.ToString();
+            sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
         }
-        SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
+        SqlDataAdapter da = new SqlDataAdapter(ParamCommand(sorgu, Degerler.ToArray()));
         da.Fill(Rezervasyonlar);
         conn.Close();
         if (Rezervasyonlar.Tables[0].Rows.Count == 0)
@@ -2378,9 +2405,14 @@ public class ZentatorWs : System.Web.Services.WebService
     }
 
  [WebMethod(Description = "Banka Ödeme Al")]
-    public WsError BankaOdemeAl(string CcNo, string Exp, string Cv2, string KNo)
+    public WsError BankaOdemeAl(string UserName, string UserPassword, string CcNo, string Exp, string Cv2, string KNo)
     {
         DBOpenByHotelId(0);
+        if (!UserControl(UserName, UserPassword))
+        {
+            conn.Close();
+            return new WsError { ErrorCode = "01", ErrorMessage = "Kullanıcı Adı ya da Şifre geçersiz!" };
+        }
         string Adi;
         string Durum="";
         Adi = SqlLookupStr("SELECT ADI FROM MISAFIR WHERE MID IN(SELECT MID1 FROM RES WHERE KNO=@P0)", KNo.ToString());
@@ -2461,7 +2493,7 @@ public class ZentatorWs : System.Web.Services.WebService
                 if (kesSQL != "") { qRun(kesSQL, KNo.ToString(), nevi.ToString()); }
                 qRun("INSERT INTO [LOG] (TARIH,SAAT,[USER],ISLEM,[TABLE],DEGISIKLIK,KAYITNO,ICERIK1)  VALUES((SELECT MAX(TARIH) FROM PTARIH),CONVERT(NVARCHAR(11),GETDATE(),108),'WEBSERVIS','BANKAODEME','RES','Ödeme Alındı. Tutar=" + Tutar + " TL',@P0,@P1)", KNo.ToString(), RetStr);
                 qRun("UPDATE RES SET REZDURUMID=60,ONODEME=" + Tutar + ",ONODEMETARIHI=(SELECT MAX(TARIH) FROM PTARIH) WHERE KNO=@P0", KNo.ToString());
-                qRun("INSERT INTO REZKREDIKARTI (KNO,KARTNO,KARTSONKULLANMA,KARTCVV2) VALUES(@P0,@P1,@P2,@P3)", KNo.ToString(), CcNo, Exp, Cv2);
+                qRun("INSERT INTO REZKREDIKARTI (KNO,KARTNO,KARTSONKULLANMA) VALUES(@P0,@P1,@P2)", KNo.ToString(), Regex.Replace(CcNo, @"\d(?=\d{4})", "*"), Exp); // Kart numarasının son 4 hanesi saklanır, CVV2 saklanmaz.
             }
             else
             {
@@ -2510,9 +2542,10 @@ public class ZentatorWs : System.Web.Services.WebService
 
         DataSet Urunler = new DataSet();
         string sorgu = "SELECT * FROM QPOS_URUN_DEPART";
+        List<object> Degerler = new List<object>();
         if (WhereCond.ToString() != "")
-            sorgu = sorgu + " WHERE " + WhereCond.ToString();
-        SqlCommand cmd = new SqlCommand(sorgu, conn);
+            sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
+        SqlCommand cmd = ParamCommand(sorgu, Degerler.ToArray());
         SqlDataAdapter da = new SqlDataAdapter(cmd);
         da.Fill(Urunler);
         if (Urunler.Tables[0].Rows.Count == 0)
@@ -2558,9 +2591,10 @@ public class ZentatorWs : System.Web.Services.WebService
 
         DataSet UrunlerGruplar = new DataSet();
         string sorgu = "SELECT DISTINCT GRUP,URUNGRUP FROM QPOS_URUN_DEPART";
+        List<object> Degerler = new List<object>();
         if (WhereCond.ToString() != "")
-            sorgu = sorgu + " WHERE " + WhereCond.ToString();
-        SqlCommand cmd = new SqlCommand(sorgu, conn);
+            sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
+        SqlCommand cmd = ParamCommand(sorgu, Degerler.ToArray());
         SqlDataAdapter da = new SqlDataAdapter(cmd);
         da.Fill(UrunlerGruplar);
         if (UrunlerGruplar.Tables[0].Rows.Count == 0)
@@ -2602,12 +2636,13 @@ public class ZentatorWs : System.Web.Services.WebService
         string sorgu = "SELECT * FROM (SELECT DEPART,ISNULL(A.MASANO,M.MASANO)AS MASANO,M.ACIKLAMA,ASAATI,XPOS,YPOS,KISIS,STATU,KISI AS ADISYONKISI,ANO,TOPLAM,FISCOUNTER FROM   " +
                         "( SELECT DEPKODU,ASAATI,MASANO,KISI,TOPLAM,ADISYONNO+' '+GARSONKODU AS ANO,FISCOUNTER FROM ADISYON WHERE  MASANO NOT LIKE 'Z%') A  FULL OUTER JOIN    " +
                         "(SELECT DEPART,MASANO,KISIS,XPOS,YPOS,STATU,ACIKLAMA FROM MASALAR  ) M ON A.MASANO=M.MASANO AND A.DEPKODU=M.DEPART) TBL ";
+        List<object> Degerler = new List<object>();
         if (WhereCond.ToString() != "")
-            sorgu = sorgu + " WHERE " + WhereCond.ToString();
+            sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
         StreamWriter sw2 = File.AppendText("c:\\WsLog.txt");
         sw2.WriteLine(sorgu);
         sw2.Close();
-        SqlCommand cmd = new SqlCommand(sorgu, conn);
+        SqlCommand cmd = ParamCommand(sorgu, Degerler.ToArray());
         SqlDataAdapter da = new SqlDataAdapter(cmd);
         da.Fill(Masalar);
         if (Masalar.Tables[0].Rows.Count == 0)
@@ -2648,12 +2683,13 @@ public class ZentatorWs : System.Web.Services.WebService
             return resp;
         }
         DataSet Rezervasyonlar = new DataSet();
+        List<object> Degerler = new List<object>();
         string sorgu = "SELECT * FROM MISAFIR ";
         if (WhereCond.ToString() != "")
         {
-            sorgu = sorgu + " WHERE " + WhereCond.ToString();
+            sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
         }
-        SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
+        SqlDataAdapter da = new SqlDataAdapter(ParamCommand(sorgu, Degerler.ToArray()));
         da.Fill(Rezervasyonlar);
         conn.Close();
         if (Rezervasyonlar.Tables[0].Rows.Count == 0)
@@ -2696,7 +2732,8 @@ public class ZentatorWs : System.Web.Services.WebService
                 conn.Close();
                 return resp;
             }
-            SqlCommand cmd2 = new SqlCommand("UPDATE MISAFIR SET " + UpdateStr + " WHERE MID=" + Mid.ToString(), conn);
+            List<object> Degerler = new List<object>();
+            SqlCommand cmd2 = ParamCommand("UPDATE MISAFIR SET " + ParamCondition(UpdateStr, ",", Degerler) + " WHERE MID=" + Mid.ToString(), Degerler.ToArray());
             cmd2.ExecuteNonQuery();
             resp.ErrorCode = "00";
             resp.ErrorMessage = "İşlem Tamamlandı.";

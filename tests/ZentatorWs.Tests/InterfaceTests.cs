@@ -43,6 +43,7 @@ public class InterfaceTests
         Assert.Equal(new[] { "2002", "2002", "2002" }, new[] { "905321112233", "05321112233", "5321112233" }.Select(Route));
         Assert.Equal("2001", Route("7700900123"));
         Assert.Equal("", Route("5559998877"));
+        Assert.Equal("* Kullanıcı Adı ya da Şifre geçersiz!", Call("GetInternalNumber", new { HotelId = 0, UserName = User, UserPassword = "wrong", PhoneNumber = "905321112233" }).Value);
     }
 
     static List<XElement> Bill(int resKno) => Call("GetBill", new { HotelId = 0, UserName = User, UserPassword = Password, ResKno = resKno }).Items("BillList");

@@ -57,10 +57,23 @@ public class PosCrmPaymentTests
             agencies.Select(a => (a.Get("AgencyId"), a.Get("AgencyCode"), a.Get("AgencyName"))));
     }
 
-    static XElement Pay(string resKno, bool approve)
+    static XElement Pay(string resKno, bool approve, string password = Password)
     {
         if (approve) new HttpClient().PostAsync("http://127.0.0.1:8099/approve-next", new StringContent("")).Result.EnsureSuccessStatusCode();
-        return Call("BankaOdemeAl", new { CcNo = "4508034508034509", Exp = "12/30", Cv2 = "000", KNo = resKno });
+        return Call("BankaOdemeAl", new { UserName = User, UserPassword = password, CcNo = "4508034508034509", Exp = "12/30", Cv2 = "000", KNo = resKno });
+    }
+
+    /// <summary>The card stored for a reservation, as "KARTNO|KARTSONKULLANMA|KARTCVV2", read with psql.</summary>
+    static string StoredCard(string resKno)
+    {
+        var start = new System.Diagnostics.ProcessStartInfo("psql") { RedirectStandardOutput = true };
+        foreach (var argument in new[] { "-h", "127.0.0.1", "-U", "zentator", "-d", "zentatorv3_2012", "-Atc",
+            "SELECT kartno || '|' || kartsonkullanma || '|' || coalesce(kartcvv2, '') FROM rezkredikarti WHERE kno = " + resKno })
+            start.ArgumentList.Add(argument);
+        using var psql = System.Diagnostics.Process.Start(start);
+        var card = psql.StandardOutput.ReadToEnd().Trim();
+        psql.WaitForExit();
+        return card;
     }
 
     static string Deposit(string resKno) =>
@@ -71,6 +84,7 @@ public class PosCrmPaymentTests
     {
         var answer = Pay("5", approve: false);
         Assert.Equal(("99", "Banka Hata, Kod:05 Mesaj:Do not honour"), (answer.Get("ErrorCode"), answer.Get("ErrorMessage")));
+        Assert.Equal("01", Pay("5", approve: false, password: "wrong").Get("ErrorCode"));
         Assert.Null(Deposit("5"));
     }
 
@@ -81,6 +95,7 @@ public class PosCrmPaymentTests
         Assert.Equal(("00", "Ödeme Alındı"), (answer.Get("ErrorCode"), answer.Get("ErrorMessage")));
         // 35% of 900 EUR less the 100 EUR paid, at today's rate 36.00, rounded up to tens.
         Assert.Equal("7740", Deposit("4"));
+        Assert.Equal("************4509|12/30|", StoredCard("4"));
     }
 
     [Fact]
