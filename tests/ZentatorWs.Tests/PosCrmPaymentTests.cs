@@ -66,11 +66,9 @@ public class PosCrmPaymentTests
     /// <summary>The card stored for a reservation, as "KARTNO|KARTSONKULLANMA|KARTCVV2", read with psql.</summary>
     static string StoredCard(string resKno)
     {
-        var start = new System.Diagnostics.ProcessStartInfo("psql") { RedirectStandardOutput = true };
-        foreach (var argument in new[] { "-h", "127.0.0.1", "-U", "zentator", "-d", "zentatorv3_2012", "-Atc",
-            "SELECT kartno || '|' || kartsonkullanma || '|' || coalesce(kartcvv2, '') FROM rezkredikarti WHERE kno = " + resKno })
-            start.ArgumentList.Add(argument);
-        using var psql = System.Diagnostics.Process.Start(start);
+        using var psql = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("psql", new[] { "-h", "127.0.0.1", "-U", "zentator",
+            "-d", "zentatorv3_2012", "-Atc", "SELECT kartno || '|' || kartsonkullanma || '|' || coalesce(kartcvv2, '') FROM rezkredikarti WHERE kno = " + resKno })
+            { RedirectStandardOutput = true });
         var card = psql.StandardOutput.ReadToEnd().Trim();
         psql.WaitForExit();
         return card;
