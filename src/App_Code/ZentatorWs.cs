@@ -150,10 +150,10 @@ public class ZentatorWs : System.Web.Services.WebService
     {
         SqlCommand cmd = ParamCommand("SELECT SIRANO FROM SAYACLAR WHERE TABLENAME=@P0", TableName);
         SqlDataReader dr = cmd.ExecuteReader();
-        int SayacDeðeri = 1;
+        int SayacDegeri = 1;
         if (dr.Read())
         {
-            SayacDeðeri = int.Parse(dr["SIRANO"].ToString());
+            SayacDegeri = int.Parse(dr["SIRANO"].ToString());
             dr.Close();
             SqlCommand cmd2 = ParamCommand("UPDATE SAYACLAR SET SIRANO=SIRANO+1 WHERE TABLENAME=@P0", TableName);
             cmd2.ExecuteNonQuery();
@@ -164,7 +164,7 @@ public class ZentatorWs : System.Web.Services.WebService
             SqlCommand cmd2 = ParamCommand("INSERT INTO SAYACLAR (SIRANO,TABLENAME) VALUES(2,@P0)", TableName);
             cmd2.ExecuteNonQuery();
         }
-        return SayacDeðeri;
+        return SayacDegeri;
     }
     public bool DepartControl(string DeptKodu)
     {
