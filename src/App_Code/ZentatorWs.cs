@@ -123,8 +123,7 @@ public class ZentatorWs : System.Web.Services.WebService
     }
     public void CheckConn(SqlConnection Cnn)
     {
-        Boolean a = (conn.State == ConnectionState.Open) ? true : false;
-        if (a == false)
+        if (conn.State != ConnectionState.Open)
         { conn.Open(); }
     }
     public string ReadExeIni(string ProgName, string SectionStr, string KeyName, string DefValue)
@@ -177,7 +176,7 @@ public class ZentatorWs : System.Web.Services.WebService
             SqlCommand cmd = ParamCommand("SELECT COUNT(*) AS SAYI FROM DEPART WHERE KODU=@P0", DeptKodu);
             SqlDataReader dr = cmd.ExecuteReader();
             dr.Read();
-            bool sonuc = ((int)dr["SAYI"] > 0 ? true : false);
+            bool sonuc = (int)dr["SAYI"] > 0;
             dr.Close();
             return sonuc;
         }
@@ -191,7 +190,7 @@ public class ZentatorWs : System.Web.Services.WebService
             SqlCommand cmd = ParamCommand("SELECT COUNT(*) AS SAYI FROM GELIRGRUP WHERE KODU=@P0", GGKodu);
             SqlDataReader dr = cmd.ExecuteReader();
             dr.Read();
-            bool sonuc = ((int)dr["SAYI"] > 0 ? true : false);
+            bool sonuc = (int)dr["SAYI"] > 0;
             dr.Close();
             return sonuc;
         }
@@ -241,12 +240,11 @@ public class ZentatorWs : System.Web.Services.WebService
     public int SqlLookupInt(string SqlStr)
     {
         int result = -1;
-        int fieldIndex = 0;
         SqlCommand cmd = new SqlCommand(SqlStr, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        if (dr.Read() && !dr.IsDBNull(fieldIndex))
+        if (dr.Read() && !dr.IsDBNull(0))
         {
-            result = int.Parse(dr[fieldIndex].ToString());
+            result = int.Parse(dr[0].ToString());
         }
         dr.Close();
 
@@ -267,12 +265,11 @@ public class ZentatorWs : System.Web.Services.WebService
     public float SqlLookupFloat(string SqlStr)
     {
         float result = 0;
-        int fieldIndex = 0;
         SqlCommand cmd = new SqlCommand(SqlStr, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        if (dr.Read() && !dr.IsDBNull(fieldIndex))
+        if (dr.Read() && !dr.IsDBNull(0))
         {
-            result = float.Parse(dr[fieldIndex].ToString());
+            result = float.Parse(dr[0].ToString());
         }
         dr.Close();
         return result;
@@ -721,8 +718,7 @@ public class ZentatorWs : System.Web.Services.WebService
     public ReservationResp SaveReservation(int HotelId, string UserName, string UserPassword, ReservationRequest ResReq)
     {
         DBOpenByHotelId(HotelId);
-        ReservationResp resp;
-        resp = new ReservationResp();
+        ReservationResp resp = new ReservationResp();
         resp.HotelId = HotelId; //Gönderilen ID set edilir
         if (!UserControl(UserName, UserPassword))
         {
@@ -970,7 +966,7 @@ public class ZentatorWs : System.Web.Services.WebService
 
 
 
-        SqlCommand cmd = ParamCommand(sorgucum, PhoneNumber.ToString());
+        SqlCommand cmd = ParamCommand(sorgucum, PhoneNumber);
         SqlDataReader dr = cmd.ExecuteReader();
         bool sonuc = dr.Read();
         if (!sonuc)
@@ -1079,8 +1075,7 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 WsError Err = new WsError();
                 Err.ErrorCode = "00";
-                String Desc = "İşlem Tamam.";
-                Err.ErrorMessage = Desc;
+                Err.ErrorMessage = "İşlem Tamam.";
                 resp.Error = Err;
                 resp.State = StateType.OK;
             }
@@ -1134,7 +1129,7 @@ public class ZentatorWs : System.Web.Services.WebService
                 if (dr2.Read())
                 {
                     YER = dr2["YERI"].ToString();
-                    String KNO = SqlLookupStr("SELECT KNO FROM CIN WHERE ODANO=@P0", YER.ToString());
+                    String KNO = SqlLookupStr("SELECT KNO FROM CIN WHERE ODANO=@P0", YER);
                     if (KNO != "")
                     {
                         Transaction TrFolyo = new Transaction();
@@ -1187,8 +1182,7 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 WsError Err = new WsError();
                 Err.ErrorCode = "00";
-                String Desc = "İşlem Tamam.";
-                Err.ErrorMessage = Desc;
+                Err.ErrorMessage = "İşlem Tamam.";
                 resp.Error = Err;
                 resp.State = StateType.OK;
             }
@@ -1817,8 +1811,7 @@ public class ZentatorWs : System.Web.Services.WebService
         Folyo.TLTutar = Folyo.DovizTutar;
         Folyo.StokId = SqlLookupInt("SELECT STOKID FROM STOK WHERE KODU=@P0", ProductCode);
         Folyo.StokAdet = Quantity;
-        SaveTransResp Res = new SaveTransResp();
-        Res = SaveTransaction(HotelId, UserName, UserPassword, Folyo);
+        SaveTransResp Res = SaveTransaction(HotelId, UserName, UserPassword, Folyo);
         if (Res.Error.ErrorCode == "00")//İşlem başarılı
         {
             return "OK";
@@ -2482,7 +2475,7 @@ public class ZentatorWs : System.Web.Services.WebService
                     //Otele gelmemişse rezervasyon sayfasının tablolarına gitsin.
                     qRun("UPDATE SAYACLAR SET SIRANO = (SELECT MAX(ONODEMEID)+1 FROM REZONODEME) WHERE TABLENAME='REZONODEME'");
                     string ODENEN = SqlLookupStr("SELECT SIRANO FROM SAYACLAR  WITH (NOLOCK) WHERE TABLENAME='REZONODEME'");
-                    kesSQL = "INSERT INTO REZONODEME (ONODEMEID,KNO,TARIH,DEPARTMAN,KISINO,ACIKLAMA,TUTAR,DOVIZKODU,DOVIZTUTAR,YETKILI,KurNo)  VALUES(" + ODENEN.ToString() + ",@P0,(SELECT MAX(TARIH) FROM PTARIH),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A','IVR Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS',3)";
+                    kesSQL = "INSERT INTO REZONODEME (ONODEMEID,KNO,TARIH,DEPARTMAN,KISINO,ACIKLAMA,TUTAR,DOVIZKODU,DOVIZTUTAR,YETKILI,KurNo)  VALUES(" + ODENEN + ",@P0,(SELECT MAX(TARIH) FROM PTARIH),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A','IVR Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS',3)";
                     qRun("UPDATE SAYACLAR SET SIRANO = (SELECT MAX(ONODEMEID)+1 FROM REZONODEME) WHERE TABLENAME='REZONODEME'");
                 }
                 else if (Durum == "I")
@@ -2490,7 +2483,7 @@ public class ZentatorWs : System.Web.Services.WebService
                     //Otele gelmişse folyo tablolarına gitsin.
                     kesSQL = "INSERT INTO FOLYOISL (FOLYONO,ILKKNO,TARIH,SAAT,DEPT,KISINO,ENO,NOTE,BORC,DOVIZKODU,DOVIZTUTAR,YETKILI)  VALUES(@P0,@P0,(SELECT MAX(TARIH) FROM PTARIH),GETDATE(),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A',@P1,'Online Banka Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS')";
                 }
-                if (kesSQL != "") { qRun(kesSQL, KNo.ToString(), nevi.ToString()); }
+                if (kesSQL != "") { qRun(kesSQL, KNo.ToString(), nevi); }
                 qRun("INSERT INTO [LOG] (TARIH,SAAT,[USER],ISLEM,[TABLE],DEGISIKLIK,KAYITNO,ICERIK1)  VALUES((SELECT MAX(TARIH) FROM PTARIH),CONVERT(NVARCHAR(11),GETDATE(),108),'WEBSERVIS','BANKAODEME','RES','Ödeme Alındı. Tutar=" + Tutar + " TL',@P0,@P1)", KNo.ToString(), RetStr);
                 qRun("UPDATE RES SET REZDURUMID=60,ONODEME=" + Tutar + ",ONODEMETARIHI=(SELECT MAX(TARIH) FROM PTARIH) WHERE KNO=@P0", KNo.ToString());
                 qRun("INSERT INTO REZKREDIKARTI (KNO,KARTNO,KARTSONKULLANMA) VALUES(@P0,@P1,@P2)", KNo.ToString(), Regex.Replace(CcNo, @"\d(?=\d{4})", "*"), Exp); // Kart numarasının son 4 hanesi saklanır, CVV2 saklanmaz.
@@ -2499,7 +2492,7 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 retListem.ErrorCode = "99";
                 retListem.ErrorMessage = "Banka Hata, Kod:" + doc.Descendants("CC5Response").Descendants("ERRORCODE").First().Value + " Mesaj:" + doc.Descendants("CC5Response").Descendants("ErrMsg").First().Value;
-                qRun("INSERT INTO [LOG] (TARIH,SAAT,[USER],ISLEM,[TABLE],DEGISIKLIK,KAYITNO,ICERIK1)  VALUES((SELECT MAX(TARIH) FROM PTARIH),CONVERT(NVARCHAR(11),GETDATE(),108),'WEBSERVIS','BANKAODEME','RES',LEFT(@P0,100),@P1,@P2)", retListem.ErrorMessage.ToString(), KNo.ToString(), RetStr);
+                qRun("INSERT INTO [LOG] (TARIH,SAAT,[USER],ISLEM,[TABLE],DEGISIKLIK,KAYITNO,ICERIK1)  VALUES((SELECT MAX(TARIH) FROM PTARIH),CONVERT(NVARCHAR(11),GETDATE(),108),'WEBSERVIS','BANKAODEME','RES',LEFT(@P0,100),@P1,@P2)", retListem.ErrorMessage, KNo.ToString(), RetStr);
             }
 
         
@@ -2781,7 +2774,7 @@ public class ZentatorWs : System.Web.Services.WebService
 
         DataSet Misafirler = new DataSet();
         string sorgu = "SELECT * FROM QWS_MISAFIR ";
-        sorgu = sorgu+ " WHERE GUNCELLEMETARIHI>='" + updateDate.ToString() + "'";
+        sorgu = sorgu+ " WHERE GUNCELLEMETARIHI>='" + updateDate + "'";
         SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
         da.Fill(Misafirler);
         conn.Close();
@@ -2840,7 +2833,7 @@ public class ZentatorWs : System.Web.Services.WebService
 
         DataSet Rezervasyonlar = new DataSet();
         string sorgu = "SELECT * FROM QWS_RES ";
-        sorgu = sorgu+ " WHERE UPDATEDATE>='" + updateDate.ToString() + "' ";
+        sorgu = sorgu+ " WHERE UPDATEDATE>='" + updateDate + "' ";
 
 
         SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
