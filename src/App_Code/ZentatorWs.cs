@@ -18,7 +18,7 @@ public class ZentatorWs : System.Web.Services.WebService
 {
     private int UserID;
 
-    public double MyConvert(object o)
+    public double Sql2DoubleNull(object o)
     {
         try {
             return Convert.ToDouble(o);
@@ -491,15 +491,15 @@ public class ZentatorWs : System.Web.Services.WebService
          cmd2.ExecuteNonQuery();
 
 
-        DataSet sresp = new DataSet();
-        string cond = "SELECT * FROM QWS_ACENTA ";
+        DataSet Acentalar = new DataSet();
+        string sorgu = "SELECT * FROM QWS_ACENTA ";
 
 
 
-        SqlDataAdapter da = new SqlDataAdapter(cond, conn);
-        da.Fill(sresp);
+        SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
+        da.Fill(Acentalar);
         conn.Close();
-        if (sresp.Tables[0].Rows.Count == 0)
+        if (Acentalar.Tables[0].Rows.Count == 0)
         {
             Err.ErrorCode = "02";
             Err.ErrorMessage = "Aradığınız Kayıt Yok!";
@@ -510,7 +510,7 @@ public class ZentatorWs : System.Web.Services.WebService
         {
             Err.ErrorMessage = "";
             resp.Error = Err;
-            resp.AgencyList = sresp;
+            resp.AgencyList = Acentalar;
         }
         return resp;
 
@@ -560,11 +560,11 @@ public class ZentatorWs : System.Web.Services.WebService
             fiyat.EndDate = Bitis;
             fiyat.PriceUnit = dr["DOVIZ"].ToString();
             fiyat.Type = "NET";
-            double dbl = (MyConvert(dr["DBL"]));
-            double sng = (MyConvert(dr["SNG"]));
-            double ek= (MyConvert(dr["EK"]));
-            double cck = (MyConvert(dr["CCK"]));
-            double cck2 = (MyConvert(dr["CCK2"]));
+            double dbl = (Sql2DoubleNull(dr["DBL"]));
+            double sng = (Sql2DoubleNull(dr["SNG"]));
+            double ek= (Sql2DoubleNull(dr["EK"]));
+            double cck = (Sql2DoubleNull(dr["CCK"]));
+            double cck2 = (Sql2DoubleNull(dr["CCK2"]));
             fiyat.Price=dbl/2;
             fiyat.Single = sng;
             fiyat.IsSingleMoney = false;
@@ -645,7 +645,7 @@ public class ZentatorWs : System.Web.Services.WebService
         SqlCommand cmd = new SqlCommand("SELECT ODATIP.ODATIPID, F.* FROM FNFO4_GET_AVAILABILITY('" + tar1 + "','" + tar2 + "') AS F " +
                 " INNER JOIN ODATIP ON F.ODATIPI=ODATIP.ODATIP ", conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        int i = 0, w=-1,ww=-1;
+        int i = 0, oncekiBos=-1,oncekiOdaTipi=-1;
         int j = 0;
         while (dr.Read())
         {
@@ -653,10 +653,10 @@ public class ZentatorWs : System.Web.Services.WebService
             int ODATIPI = (int)dr["ODATIPID"];
             if (i == 0)
             {
-                w = Bos;
-                ww = ODATIPI;
+                oncekiBos = Bos;
+                oncekiOdaTipi = ODATIPI;
             }
-            if ((w != Bos || ww != ODATIPI) || i==0)
+            if ((oncekiBos != Bos || oncekiOdaTipi != ODATIPI) || i==0)
             {
                 Array.Resize(ref RoomAvaliabilities, RoomAvaliabilities.Length + 1);
                 if (i > 0)
@@ -664,8 +664,8 @@ public class ZentatorWs : System.Web.Services.WebService
                     RoomAvaliabilities[j] = aval;
                     j++;
                 }
-                ww = ODATIPI;
-                w = Bos;
+                oncekiOdaTipi = ODATIPI;
+                oncekiBos = Bos;
                 aval.HotelRoomTypeId = ODATIPI;
                 wsDate tarih1 = new wsDate();
                 tarih1.Day = int.Parse(Convert.ToDateTime(dr["TARIH"]).ToString("dd"));
@@ -1153,12 +1153,12 @@ public class ZentatorWs : System.Web.Services.WebService
                             Dakika += float.Parse(DTR.Substring(DTR.IndexOf(":") + 1, 2));
                             Dakika += (float.Parse(DTR.Substring(6, 2)) / 60);
                         }
-                        float dk = SqlLookupFloat("SELECT FIYAT FROM TELTARIFE WHERE @P0 LIKE ULKEKODU+'%' ", Call.CallNumber);
-                        if (dk == 0)
+                        float DakikaUcreti = SqlLookupFloat("SELECT FIYAT FROM TELTARIFE WHERE @P0 LIKE ULKEKODU+'%' ", Call.CallNumber);
+                        if (DakikaUcreti == 0)
                         {
-                            dk = float.Parse(ReadExeIni("SANTRAL", "Santral", "Dakika Ucreti", "1,25"));
+                            DakikaUcreti = float.Parse(ReadExeIni("SANTRAL", "Santral", "Dakika Ucreti", "1,25"));
                         }
-                        TrFolyo.DovizTutar = Dakika * dk;
+                        TrFolyo.DovizTutar = Dakika * DakikaUcreti;
                         TrFolyo.TLTutar = TrFolyo.DovizTutar;
                         SaveTransaction(HotelId, UserName, UserPassword, TrFolyo);
                     }
@@ -1843,7 +1843,7 @@ public class ZentatorWs : System.Web.Services.WebService
 
         SqlCommand cmd = new SqlCommand(sorgu, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        WakeUp walup = new WakeUp();
+        WakeUp wakeUp = new WakeUp();
         WakeUp[] WakeUpList = new WakeUp[0];
         int j = 0;
         while (dr.Read())
@@ -1852,12 +1852,12 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 Array.Resize(ref WakeUpList, WakeUpList.Length + 1);
             }
-            walup.WupId = ((int)dr["WUPID"]);
-            walup.RoomNumber = dr["ODANO"].ToString();
-            walup.Description = dr["ACIKLAMA"].ToString();
-            walup.Date = Sql2WsDate((DateTime)dr["TARIH"]);
-            walup.Time = Sql2WsTime((DateTime)dr["SAAT"]);
-            WakeUpList[j] = walup;
+            wakeUp.WupId = ((int)dr["WUPID"]);
+            wakeUp.RoomNumber = dr["ODANO"].ToString();
+            wakeUp.Description = dr["ACIKLAMA"].ToString();
+            wakeUp.Date = Sql2WsDate((DateTime)dr["TARIH"]);
+            wakeUp.Time = Sql2WsTime((DateTime)dr["SAAT"]);
+            WakeUpList[j] = wakeUp;
             j++;
         }
         if (WakeUpList.Length > 0) //Liste boyu sıfır değilse
@@ -1985,10 +1985,10 @@ public class ZentatorWs : System.Web.Services.WebService
             eleman.ACENTAID = ((int)dr["ACENTAID"]);
             eleman.BAS = Sql2WsDateNull(dr["BAS"]);
             eleman.BITIS = Sql2WsDateNull(dr["BITIS"]);
-            eleman.DBL = MyConvert(dr["DBL"]);
-            eleman.SNG = MyConvert(dr["SNG"]);
-            eleman.TRP = MyConvert(dr["TRP"]);
-            eleman.QUAD = MyConvert(dr["QUAD"]);
+            eleman.DBL = Sql2DoubleNull(dr["DBL"]);
+            eleman.SNG = Sql2DoubleNull(dr["SNG"]);
+            eleman.TRP = Sql2DoubleNull(dr["TRP"]);
+            eleman.QUAD = Sql2DoubleNull(dr["QUAD"]);
             eleman.KONTRATADI = (dr["KONTRATADI"].ToString());
             eleman.KTARIHBAS = Sql2WsDateNull(dr["KTARIHBAS"]);
             eleman.KTARIHSON = Sql2WsDateNull(dr["KTARIHSON"]);
@@ -2050,7 +2050,7 @@ public class ZentatorWs : System.Web.Services.WebService
             eleman.FKODU   =(	 Sql2IntNull( dr["FKODU"])	);
             eleman.GECERLIGIRISGUNLERI   = (	  dr["GECERLIGIRISGUNLERI"].ToString());
             eleman.GECERLIKALISGUNLERI   = ( dr["GECERLIKALISGUNLERI"].ToString()	);
-            eleman.IND   = ( 	MyConvert(dr["IND"])	);
+            eleman.IND   = ( 	Sql2DoubleNull(dr["IND"])	);
             eleman.KALISAGORE   = (Sql2IntNull(dr["KALISAGORE"])	);
             eleman.KODU   = (dr["KODU"].ToString()	);
             eleman.MANSECILIR   = (Sql2IntNull(dr["MANSECILIR"]));
@@ -2123,7 +2123,7 @@ public class ZentatorWs : System.Web.Services.WebService
             eleman.DOVIZKODU = dr["DOVIZKODU"].ToString();
             eleman.MAXKISI = Sql2IntNull(dr["MAXKISI"]);
             eleman.ODATIPI = dr["ODATIPI"].ToString();
-            eleman.PRICE = MyConvert(dr["Price"]);
+            eleman.PRICE = Sql2DoubleNull(dr["Price"]);
             eleman.ROOM =Sql2IntNull( dr["Room"]);
             ElemanList.Add(eleman);
         }
@@ -2221,7 +2221,7 @@ public class ZentatorWs : System.Web.Services.WebService
         sorgu = sorgu + " ORDER BY KODU";
         SqlCommand cmd = new SqlCommand(sorgu, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        RevenueGroup db = new RevenueGroup();
+        RevenueGroup eleman = new RevenueGroup();
         int i = 0;
         while (dr.Read())
         {
@@ -2229,13 +2229,13 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 Array.Resize(ref RevenueGroups, RevenueGroups.Length + 1);
             }
-            db.Code = dr["KODU"].ToString();
-            db.Desc = dr["ADI"].ToString();
+            eleman.Code = dr["KODU"].ToString();
+            eleman.Desc = dr["ADI"].ToString();
             if (!string.IsNullOrEmpty(dr["KDV"].ToString()))
             {
-                db.TaxRate =  dr["KDV"].ToString();
+                eleman.TaxRate =  dr["KDV"].ToString();
             }
-            RevenueGroups[i] = db;           
+            RevenueGroups[i] = eleman;           
             i++;
         }
         if (RevenueGroups.Length > 0) //Liste boyu sıfır değilse
@@ -2274,7 +2274,7 @@ public class ZentatorWs : System.Web.Services.WebService
         sorgu = sorgu + " ORDER BY KODU";
         SqlCommand cmd = new SqlCommand(sorgu, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        Department db = new Department();
+        Department eleman = new Department();
         int i = 0;
         while (dr.Read())
         {
@@ -2282,9 +2282,9 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 Array.Resize(ref Departments, Departments.Length + 1);
             }
-            db.Code = dr["KODU"].ToString();
-            db.Desc = dr["ADI"].ToString();
-            Departments[i] = db;
+            eleman.Code = dr["KODU"].ToString();
+            eleman.Desc = dr["ADI"].ToString();
+            Departments[i] = eleman;
             i++;
         }
         if (Departments.Length > 0) //Liste boyu sıfır değilse
@@ -2324,7 +2324,7 @@ public class ZentatorWs : System.Web.Services.WebService
         sorgu = sorgu + " ORDER BY KODU";
         SqlCommand cmd = new SqlCommand(sorgu, conn);
         SqlDataReader dr = cmd.ExecuteReader();
-        Department db = new Department();
+        Department eleman = new Department();
         int i = 0;
         while (dr.Read())
         {
@@ -2332,9 +2332,9 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 Array.Resize(ref Departments, Departments.Length + 1);
             }
-            db.Code = dr["KODU"].ToString();
-            db.Desc = dr["ADI"].ToString();
-            Departments[i] = db;
+            eleman.Code = dr["KODU"].ToString();
+            eleman.Desc = dr["ADI"].ToString();
+            Departments[i] = eleman;
             i++;
         }
         if (Departments.Length > 0) //Liste boyu sıfır değilse
@@ -2462,7 +2462,7 @@ public class ZentatorWs : System.Web.Services.WebService
             {
                 retListem.ErrorCode = "00";
                 retListem.ErrorMessage = "Ödeme Alındı";
-                String nevi = doc.Descendants("CC5Response").Descendants("AuthCode").First().Value;
+                String ProvNo = doc.Descendants("CC5Response").Descendants("AuthCode").First().Value;
                 string kesSQL = "";
                 SqlCommand komut = ParamCommand("SELECT  dbo.FNGET_KUR(GETDATE(),RES.DOVIZKODU,3) AS GUNLUKKUR,* FROM RES WHERE KNO=@P0", KNo.ToString());
                         SqlDataReader dr = komut.ExecuteReader();
@@ -2474,8 +2474,8 @@ public class ZentatorWs : System.Web.Services.WebService
                 {
                     //Otele gelmemişse rezervasyon sayfasının tablolarına gitsin.
                     qRun("UPDATE SAYACLAR SET SIRANO = (SELECT MAX(ONODEMEID)+1 FROM REZONODEME) WHERE TABLENAME='REZONODEME'");
-                    string ODENEN = SqlLookupStr("SELECT SIRANO FROM SAYACLAR  WITH (NOLOCK) WHERE TABLENAME='REZONODEME'");
-                    kesSQL = "INSERT INTO REZONODEME (ONODEMEID,KNO,TARIH,DEPARTMAN,KISINO,ACIKLAMA,TUTAR,DOVIZKODU,DOVIZTUTAR,YETKILI,KurNo)  VALUES(" + ODENEN + ",@P0,(SELECT MAX(TARIH) FROM PTARIH),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A','IVR Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS',3)";
+                    string OnOdemeId = SqlLookupStr("SELECT SIRANO FROM SAYACLAR  WITH (NOLOCK) WHERE TABLENAME='REZONODEME'");
+                    kesSQL = "INSERT INTO REZONODEME (ONODEMEID,KNO,TARIH,DEPARTMAN,KISINO,ACIKLAMA,TUTAR,DOVIZKODU,DOVIZTUTAR,YETKILI,KurNo)  VALUES(" + OnOdemeId + ",@P0,(SELECT MAX(TARIH) FROM PTARIH),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A','IVR Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS',3)";
                     qRun("UPDATE SAYACLAR SET SIRANO = (SELECT MAX(ONODEMEID)+1 FROM REZONODEME) WHERE TABLENAME='REZONODEME'");
                 }
                 else if (Durum == "I")
@@ -2483,7 +2483,7 @@ public class ZentatorWs : System.Web.Services.WebService
                     //Otele gelmişse folyo tablolarına gitsin.
                     kesSQL = "INSERT INTO FOLYOISL (FOLYONO,ILKKNO,TARIH,SAAT,DEPT,KISINO,ENO,NOTE,BORC,DOVIZKODU,DOVIZTUTAR,YETKILI)  VALUES(@P0,@P0,(SELECT MAX(TARIH) FROM PTARIH),GETDATE(),'" + ReadExeIni("HOTEL", "Online Banka Odeme", "Departman Kodu", "63") + "','A',@P1,'Online Banka Ödeme Prov.No:'+@P1," + Tutar + "*-1,'TL'," + Tutar + "*-1,'WEBSERVIS')";
                 }
-                if (kesSQL != "") { qRun(kesSQL, KNo.ToString(), nevi); }
+                if (kesSQL != "") { qRun(kesSQL, KNo.ToString(), ProvNo); }
                 qRun("INSERT INTO [LOG] (TARIH,SAAT,[USER],ISLEM,[TABLE],DEGISIKLIK,KAYITNO,ICERIK1)  VALUES((SELECT MAX(TARIH) FROM PTARIH),CONVERT(NVARCHAR(11),GETDATE(),108),'WEBSERVIS','BANKAODEME','RES','Ödeme Alındı. Tutar=" + Tutar + " TL',@P0,@P1)", KNo.ToString(), RetStr);
                 qRun("UPDATE RES SET REZDURUMID=60,ONODEME=" + Tutar + ",ONODEMETARIHI=(SELECT MAX(TARIH) FROM PTARIH) WHERE KNO=@P0", KNo.ToString());
                 qRun("INSERT INTO REZKREDIKARTI (KNO,KARTNO,KARTSONKULLANMA) VALUES(@P0,@P1,@P2)", KNo.ToString(), Regex.Replace(CcNo, @"\d(?=\d{4})", "*"), Exp); // Kart numarasının son 4 hanesi saklanır, CVV2 saklanmaz.
@@ -2675,7 +2675,7 @@ public class ZentatorWs : System.Web.Services.WebService
             resp.Error=Err;
             return resp;
         }
-        DataSet Rezervasyonlar = new DataSet();
+        DataSet Misafirler = new DataSet();
         List<object> Degerler = new List<object>();
         string sorgu = "SELECT * FROM MISAFIR ";
         if (WhereCond.ToString() != "")
@@ -2683,9 +2683,9 @@ public class ZentatorWs : System.Web.Services.WebService
             sorgu = sorgu + " WHERE " + ParamCondition(WhereCond, "AND|OR", Degerler);
         }
         SqlDataAdapter da = new SqlDataAdapter(ParamCommand(sorgu, Degerler.ToArray()));
-        da.Fill(Rezervasyonlar);
+        da.Fill(Misafirler);
         conn.Close();
-        if (Rezervasyonlar.Tables[0].Rows.Count == 0)
+        if (Misafirler.Tables[0].Rows.Count == 0)
         {
             Err.ErrorCode = "02";
             Err.ErrorMessage = "Aradığınız Kayıt Yok!";
@@ -2696,7 +2696,7 @@ public class ZentatorWs : System.Web.Services.WebService
         {
             Err.ErrorMessage = "";
             resp.Error = Err;
-            resp.GuestList = Rezervasyonlar;
+            resp.GuestList = Misafirler;
         }
         return resp;
     }
@@ -2872,13 +2872,13 @@ public class ZentatorWs : System.Web.Services.WebService
         cmd2.ExecuteNonQuery();
 
 
-        DataSet sresp = new DataSet();
-        string cond = "SELECT * FROM QWS_CRM_ACENTA ";
+        DataSet Acentalar = new DataSet();
+        string sorgu = "SELECT * FROM QWS_CRM_ACENTA ";
 
-        SqlDataAdapter da = new SqlDataAdapter(cond, conn);
-        da.Fill(sresp);
+        SqlDataAdapter da = new SqlDataAdapter(sorgu, conn);
+        da.Fill(Acentalar);
         conn.Close();
-        if (sresp.Tables[0].Rows.Count == 0)
+        if (Acentalar.Tables[0].Rows.Count == 0)
         {
             Err.ErrorCode = "02";
             Err.ErrorMessage = "Aradığınız Kayıt Yok!";
@@ -2889,7 +2889,7 @@ public class ZentatorWs : System.Web.Services.WebService
         {
             Err.ErrorMessage = "";
             resp.Error = Err;
-            resp.AgencyList = sresp;
+            resp.AgencyList = Acentalar;
         }
         return resp;
     }
