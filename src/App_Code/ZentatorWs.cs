@@ -1309,18 +1309,14 @@ public class ZentatorWs : System.Web.Services.WebService
             return resp;
         }
         qRun("IF OBJECT_ID('QFO4_WS_INHOUSELIST') IS NULL " +
-                "\r\n                 BEGIN\r\n                      " +
-                "DECLARE @SQL NVARCHAR(500)" +
-                "\r\n                      SET @SQL = 'CREATE VIEW  QFO4_WS_INHOUSELIST" +
-                "\r\n                                        " +
-                "AS\r\n                                       " +
-                "SELECT RES.KNO,RES.ODANO,RK.AD,RK.SOYAD,M.UYRUK,RK.KTIPI" +
-                " FROM RES,REZKISI AS RK,MISAFIR AS M \r\n                                       " +
-                "WHERE RES.KNO=RK.KNO AND RES.MID1=RK.MID AND M.MID=RK.MID AND RES.DURUM=''I''"+
-                " \r\n\t\t\t\t                       AND RES.ODANO IN(SELECT ODALAR.ODANO FROM ODALAR) " +
-                "AND ISNULL(RES.PAYTV,0)=1' " +
-                "\r\n                      exec sp_executesql @SQL  " +
-                "\r\n                  END");
+                "BEGIN " +
+                "DECLARE @SQL NVARCHAR(500) " +
+                "SET @SQL = 'CREATE VIEW QFO4_WS_INHOUSELIST AS " +
+                "SELECT RES.KNO,RES.ODANO,RK.AD,RK.SOYAD,M.UYRUK,RK.KTIPI FROM RES,REZKISI AS RK,MISAFIR AS M " +
+                "WHERE RES.KNO=RK.KNO AND RES.MID1=RK.MID AND M.MID=RK.MID AND RES.DURUM=''I'' " +
+                "AND RES.ODANO IN(SELECT ODALAR.ODANO FROM ODALAR) AND ISNULL(RES.PAYTV,0)=1' " +
+                "exec sp_executesql @SQL " +
+                "END");
 
         string sorgu = "";
         sorgu = "SELECT * FROM QFO4_WS_INHOUSELIST";
