@@ -338,7 +338,7 @@ public class ZentatorWs : System.Web.Services.WebService
 
     // Dışarıdan gelen "KOLON='değer' AND KOLON2=5" koşulunu (Joiners "AND|OR") ya da "KOLON='değer',KOLON2=5"
     // atamasını (Joiners ",") değerleri @P0, @P1... olan SQL'e çevirir; değerler Values listesine eklenir.
-    public string ParamCondition(string Cond, string Joiners, List<object> Values)
+    private string ParamCondition(string Cond, string Joiners, List<object> Values)
     {
         Regex Parca = new Regex(@"\G\s*(\w+)\s*(=|<>|!=|<=|>=|<|>|LIKE\s)\s*(?:'((?:[^']|'')*)'|(-?[\d.]+))\s*(" + Joiners + "|$)", RegexOptions.IgnoreCase);
         string Sql = "";
